@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -12,6 +13,12 @@ namespace 查询助手
         public MainPage()
         {
             InitializeComponent();
+        }
+
+        // 打开查询页面
+        private void btn_Search_Click(object sender, RoutedEventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/SearchPage.xaml", UriKind.Relative));
         }
 
     }
