@@ -65,34 +65,27 @@ namespace Tests
             Assert.Equal(Visibility.Collapsed, ((ProgressBar)phone.Page.FindName("progressBar1")).Visibility);
         }
 
-        [Fact]
-        public void PhoneNumberLookup()
+        // 两个查得到的输入，一个查不到的，空的，和格式不对的
+        void LocationLookup(string box, string button, string result, string unknown, string malformed, params (string Input, string Location)[] found)
         {
             Phone phone = OpenSearchPage();
-            Assert.Equal("", Search(phone, "txt_PhoneNumber", "13800138000", "btn_Phone"));
-            Assert.Equal("北京北京", Text(phone, "tb_Phone"));
-            Search(phone, "txt_PhoneNumber", "13507551234", "btn_Phone");
-            Assert.Equal("广东深圳", Text(phone, "tb_Phone"));
-            Search(phone, "txt_PhoneNumber", "12345678901", "btn_Phone");
-            Assert.Equal("没有查到相应结果！", Text(phone, "tb_Phone"));
-            Assert.Equal("MessageBox: 请输入内容再查询！", Search(phone, "txt_PhoneNumber", " ", "btn_Phone"));
-            Assert.Equal("MessageBox: 请输入正确的信息再查询", Search(phone, "txt_PhoneNumber", "138-0013", "btn_Phone"));
+            foreach ((string input, string location) in found)
+            {
+                Assert.Equal("", Search(phone, box, input, button));
+                Assert.Equal(location, Text(phone, result));
+            }
+            Search(phone, box, unknown, button);
+            Assert.Equal("没有查到相应结果！", Text(phone, result));
+            Assert.Equal("MessageBox: 请输入内容再查询！", Search(phone, box, " ", button));
+            Assert.Equal("MessageBox: 请输入正确的信息再查询", Search(phone, box, malformed, button));
             Assert.Equal(Visibility.Collapsed, ((ProgressBar)phone.Page.FindName("progressBar1")).Visibility);
         }
 
         [Fact]
-        public void IPLookup()
-        {
-            Phone phone = OpenSearchPage();
-            Assert.Equal("", Search(phone, "txt_IPNumber", "14.0.13.1", "btn_IP"));
-            Assert.Equal("广东省广州市 电信", Text(phone, "tb_IP"));
-            Search(phone, "txt_IPNumber", "202.96.63.255", "btn_IP");
-            Assert.Equal("北京市 联通", Text(phone, "tb_IP"));
-            Search(phone, "txt_IPNumber", "8.8.8.8", "btn_IP");
-            Assert.Equal("没有查到相应结果！", Text(phone, "tb_IP"));
-            Assert.Equal("MessageBox: 请输入内容再查询！", Search(phone, "txt_IPNumber", "", "btn_IP"));
-            Assert.Equal("MessageBox: 请输入正确的信息再查询", Search(phone, "txt_IPNumber", "14.0.13", "btn_IP"));
-        }
+        public void PhoneNumberLookup() => LocationLookup("txt_PhoneNumber", "btn_Phone", "tb_Phone", "12345678901", "138-0013", ("13800138000", "北京北京"), ("13507551234", "广东深圳"));
+
+        [Fact]
+        public void IPLookup() => LocationLookup("txt_IPNumber", "btn_IP", "tb_IP", "8.8.8.8", "14.0.13", ("14.0.13.1", "广东省广州市 电信"), ("202.96.63.255", "北京市 联通"));
 
         [Fact]
         public void DictionaryLookup()
