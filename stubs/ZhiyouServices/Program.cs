@@ -31,7 +31,8 @@ namespace ZhiyouServices
                 {
                     return Results.StatusCode(500);
                 }
-                string[] row = Rows("ip.tsv").FirstOrDefault(r => Number(r[0]) <= Number(ip) && Number(ip) <= Number(r[1]));
+                uint address = Number(ip);
+                string[] row = Rows("ip.tsv").FirstOrDefault(r => Number(r[0]) <= address && address <= Number(r[1]));
                 return Asmx(Zhiyou, row?[2] ?? NotFound);
             });
             // 词中数据有的每个字一个 DicCnItem，按顺序
