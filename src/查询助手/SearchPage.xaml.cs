@@ -26,9 +26,9 @@ namespace 查询助手
                     MessageBox.Show("请输入内容再查询！");
                     return;
                 }
-                WebClient m = new WebClient();
-                m.DownloadStringAsync(new Uri("http://www.zhiyousoft.com/services/PhoneNumberService.asmx/GetPhoneNumberLocation?phoneNumber=" + txt_PhoneNumber.Text.Trim() + "&username=YOUR_USERNAME&userpassword=YOUR_PASSWORD"));
-                m.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wb_DownloadStringCompleted);
+                WebClient wb = new WebClient();
+                wb.DownloadStringAsync(new Uri("http://www.zhiyousoft.com/services/PhoneNumberService.asmx/GetPhoneNumberLocation?phoneNumber=" + txt_PhoneNumber.Text.Trim() + "&username=YOUR_USERNAME&userpassword=YOUR_PASSWORD"));
+                wb.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wb_DownloadStringCompleted);
                 progressBar1.Visibility = Visibility.Visible;
             }
             catch
@@ -84,9 +84,9 @@ namespace 查询助手
                     MessageBox.Show("请输入内容再查询！");
                     return;
                 }
-                WebClient m = new WebClient();
-                m.DownloadStringAsync(new Uri("http://www.zhiyousoft.com/services/IPLocationService.asmx/GetLocationByIP?username=YOUR_USERNAME&userpassword=YOUR_PASSWORD&ip=" + txt_IPNumber.Text.Trim()));
-                m.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wbip_DownloadStringCompleted);
+                WebClient wbip = new WebClient();
+                wbip.DownloadStringAsync(new Uri("http://www.zhiyousoft.com/services/IPLocationService.asmx/GetLocationByIP?username=YOUR_USERNAME&userpassword=YOUR_PASSWORD&ip=" + txt_IPNumber.Text.Trim()));
+                wbip.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wbip_DownloadStringCompleted);
                 progressBar1.Visibility = Visibility.Visible;
             }
             catch
@@ -138,9 +138,9 @@ namespace 查询助手
                     MessageBox.Show("请输入内容再查询！");
                     return;
                 }
-                WebClient m = new WebClient();
-                m.DownloadStringAsync(new Uri("http://www.zhiyousoft.com/services/DictionaryCnService.asmx/GetWord?word=" + txt_ChineseDic.Text.Trim() + "&userName=YOUR_USERNAME&userPassword=YOUR_PASSWORD"));
-                m.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wbdic_DownloadStringCompleted);
+                WebClient wbdic = new WebClient();
+                wbdic.DownloadStringAsync(new Uri("http://www.zhiyousoft.com/services/DictionaryCnService.asmx/GetWord?word=" + txt_ChineseDic.Text.Trim() + "&userName=YOUR_USERNAME&userPassword=YOUR_PASSWORD"));
+                wbdic.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wbdic_DownloadStringCompleted);
                 progressBar1.Visibility = Visibility.Visible;
             }
             catch
