@@ -53,17 +53,17 @@ namespace 查询助手
                 }
                 XNamespace df = "http://tempuri.org/";
                 XDocument xdoc = XDocument.Parse(result);
-                var users = from Phone in xdoc.Descendants(df + "string").Descendants(df + "PhoneItemCollecion").Descendants(df + "PhoneItem")
+                var items = from Phone in xdoc.Descendants(df + "string").Descendants(df + "PhoneItemCollecion").Descendants(df + "PhoneItem")
                             select new
                             {
                                 prov = Phone.Element(df + "province").Value,
                                 city = Phone.Element(df + "city").Value,
                             };
                 string result1 = "";
-                foreach (var user in users)
+                foreach (var item in items)
                 {
-                    result1 += user.prov;
-                    result1 += user.city;
+                    result1 += item.prov;
+                    result1 += item.city;
                 }
                 tb_Phone.Text = result1;
                 progressBar1.Visibility = Visibility.Collapsed;
@@ -116,8 +116,8 @@ namespace 查询助手
                     progressBar1.Visibility = Visibility.Collapsed;
                     return;
                 }
-                XElement tt = XElement.Parse(result);
-                tb_IP.Text = tt.Value;
+                XElement root = XElement.Parse(result);
+                tb_IP.Text = root.Value;
                 progressBar1.Visibility = Visibility.Collapsed;
 
 
@@ -165,23 +165,23 @@ namespace 查询助手
                 }
                 XNamespace df = "http://www.zhiyousoft.com/";
                 XDocument xdoc = XDocument.Parse(result);
-                var users = from schedu in xdoc.Descendants(df + "string").Descendants(df + "DicItemCollection").Descendants(df + "DicCnItem")
+                var items = from dicItem in xdoc.Descendants(df + "string").Descendants(df + "DicItemCollection").Descendants(df + "DicCnItem")
                             select new
                             {
-                                hanzi = schedu.Element(df + "hanzi").Value,
-                                yinjie = schedu.Element(df + "yinjie").Value,
-                                bushou = schedu.Element(df + "bushou").Value,
-                                shiyi = schedu.Element(df + "shiyi").Value,
-                                beizhu = schedu.Element(df + "beizhu").Value
+                                hanzi = dicItem.Element(df + "hanzi").Value,
+                                yinjie = dicItem.Element(df + "yinjie").Value,
+                                bushou = dicItem.Element(df + "bushou").Value,
+                                shiyi = dicItem.Element(df + "shiyi").Value,
+                                beizhu = dicItem.Element(df + "beizhu").Value
                             };
                 string result1 = "汉字：";
-                foreach (var user in users)
+                foreach (var item in items)
                 {
-                    result1 = result1 + user.hanzi + "\n";
-                    result1 = result1 + "音节:" + user.yinjie + "\n";
-                    result1 = result1 + "部首:" + user.bushou + "\n";
-                    result1 = result1 + "释义:" + user.shiyi + "\n";
-                    result1 = result1 + "备注:" + user.beizhu + "\n";
+                    result1 = result1 + item.hanzi + "\n";
+                    result1 = result1 + "音节:" + item.yinjie + "\n";
+                    result1 = result1 + "部首:" + item.bushou + "\n";
+                    result1 = result1 + "释义:" + item.shiyi + "\n";
+                    result1 = result1 + "备注:" + item.beizhu + "\n";
                 }
                 AddToList(result1);
                 progressBar1.Visibility = Visibility.Collapsed;
