@@ -21,11 +21,11 @@ namespace Tests
         public void Dispose() => app.StopAsync().Wait();
     }
 
-    public class JobTests : IClassFixture<Services>
+    public class AppTests : IClassFixture<Services>
     {
         readonly StringWriter output = new StringWriter();
 
-        public JobTests(Services services)
+        public AppTests(Services services)
         {
             Console.SetOut(output);
         }
